@@ -119,7 +119,7 @@ namespace HyperLyrics
 		{
 			InitializeComponent();
 			
-			
+			Directory.CreateDirectory(pathLyricsStorage);
 			this.LoadFiltersFromXML_Click(this, EventArgs.Empty);
 			try
 			{
@@ -785,8 +785,6 @@ namespace HyperLyrics
 			string s = "";
 			if (myPlayControl != null)
 				s = GetCleanedTitle(myPlayControl.GetTitle(), true);
-			else
-				curLyrics = new CurrentLyricsContainer();
 			// Check if title is not the same, if yes, do a search
 			if (s != lastTitlePlayed)
 			{
@@ -796,7 +794,7 @@ namespace HyperLyrics
 				LyricsTitleText.Text = curLyrics.artistTitle;
 				TitleHasChanged();
 			}
-			if (curLyrics.artistTitle.Length == 0)
+			if (curLyrics.artistTitle.Length == 0 || myPlayControl == null)
 				return;
 
 			// Detect playback start

@@ -30,6 +30,27 @@ namespace HyperLyrics
             AttachToWMP();
         }
 
+        /// <summary>
+        /// Hosts the remoted player on a hidden form and keeps the player's process.
+        /// </summary>
+        private void AttachToWMP()
+        {
+            myHiddenForm = new Form();
+            myHiddenForm.ShowInTaskbar = false;
+            wmpRemoteInstance = new RemotedWindowsMediaPlayer();
+            myHiddenForm.Controls.Add(wmpRemoteInstance);
+            // Reading the handle creates it, which sites the control without showing the form.
+            IntPtr hiddenFormHandle = myHiddenForm.Handle;
+
+            Process[] processlist = Process.GetProcessesByName(WmpWindowName);
+            if (processlist.Length > 0)
+                WMPProcess = processlist[0];
+
+            mySwitchToDelegate = new _WMPOCXEvents_SwitchedToControlEventHandler(SwitchedToControl);
+            wmpRemoteInstance.Player.SwitchedToControl += mySwitchToDelegate;
+            myDelegateCloseWMP = new DelegateCloseWMP(CloseWMP);
+        }
+
         private void SwitchedToControl()
         {
             // Runs CloseWMP asynchronously so the SwitchedToControl event handler returns before
