@@ -26,7 +26,11 @@ namespace HyperLyrics
 			
 			string res = "";
 			
-	        // The built query string is not sent; callers always receive an empty string.
+			WebPageDownloader wpd = new WebPageDownloader(globalQstr);
+			wpd.Start();
+			wpd.Join();
+			if (wpd.result != null)
+				res = wpd.result;
 	        return res;
 		}
 	}

@@ -1543,6 +1543,10 @@ namespace HyperLyrics
 
 		private void uploadKASToEvilLyricsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			string strArtist, strTitel;
+			this.SplitArtistAndTitle(curLyrics.artistTitle, out strArtist, out strTitel);
+			toolStripInfoText.Text = EvilLyricsWeb.UploadEKAS(strArtist.Trim(), strTitel.Trim(), curLyrics.dataL3v2.GetKASBody(),
+				(int)curLyrics.songLength, curLyrics.lyricsUri == null ? null : curLyrics.lyricsUri.AbsoluteUri);
 		}
 
 		private void checkForUpdatesToolStripMenuItem_Click(object sender, EventArgs e)
