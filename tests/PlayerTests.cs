@@ -1,0 +1,110 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Xunit;
+
+namespace HyperLyrics.Tests
+{
+	public class PlayerTests
+	{
+		const string Lrc = "[0:05.0] Boats come home\r\n[0:15.0] Lanterns swing\r\n";
+
+		[Fact]
+		public void WinampSongIsFollowedWithStoredLyricsTimeAndView()
+		{
+			App.Clean();
+			File.WriteAllText(App.Lyrics("Paper Lanterns - Harbour Lights.lrc"), Lrc, Encoding.Unicode);
+			File.WriteAllText(App.Lyrics("Mira Vale - Glass Garden.txt"), "Under the roof", Encoding.Unicode);
+			App.Play("winamp", "Paper Lanterns", "Harbour Lights", "playing", 10);
+			using (App app = new App())
+			{
+				app.Wait(() => app.Text("LyricsTitleText") == "Paper Lanterns - Harbour Lights");
+				Assert.Equal("Winamp found", app.Status);
+				Assert.Contains("Lanterns swing", app.LyricsText);
+				app.Wait(() => app.TimeText.StartsWith("00:1"));
+				Assert.Equal("Boats come home", app.UI(() => app.Get<LyricsViewControl>("lyricsViewControl1").GetCurrentLine()).Trim());
+
+				App.Play("winamp", "Mira Vale", "Glass Garden", "playing", 0);
+				app.Wait(() => app.Text("LyricsTitleText") == "Mira Vale - Glass Garden");
+				app.Wait(() => app.LyricsText == "Under the roof");
+			}
+		}
+
+		[Fact]
+		public void WindowsMediaPlayerIsFollowedAndDetachedOnClose()
+		{
+			App.Clean();
+			App.Play("wmp", "Paper Lanterns", "Harbour Lights", "playing", 20);
+			File.WriteAllText(App.Lyrics("Paper Lanterns - Harbour Lights.lrc"), Lrc, Encoding.Unicode);
+			Process wmp = Process.Start(new ProcessStartInfo("WMPLAYER") { UseShellExecute = false });
+			try
+			{
+				object player;
+				using (App app = new App())
+				{
+					app.Wait(() => app.Text("LyricsTitleText") == "Paper Lanterns - Harbour Lights");
+					Assert.Equal("WMP found", app.Status);
+					app.Wait(() => app.TimeText.StartsWith("00:2"));
+					Assert.Contains("Lanterns swing", app.LyricsText);
+					player = app.Field("myPlayControl");
+				}
+				Assert.Null(player.GetType().GetField("wmpRemoteInstance", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
+			}
+			finally
+			{
+				wmp.Kill();
+			}
+		}
+
+		[Fact]
+		public void YouTubeInInternetExplorerIsFollowedWithTheProgramsOwnClock()
+		{
+			App.Clean();
+			App.Play("youtube", "Paper Lanterns", "Harbour Lights", "playing", 0);
+			File.WriteAllText(App.Lyrics("Paper Lanterns - Harbour Lights.lrc"), Lrc, Encoding.Unicode);
+			using (App app = new App())
+			{
+				app.Wait(() => app.Text("LyricsTitleText") == "Paper Lanterns - Harbour Lights");
+				Assert.Equal("YouTube (IE) found", app.Status);
+				app.Wait(() => app.TimeText.StartsWith("00:01"));
+				Assert.False(app.UI(() => app.Get<Button>("btnMilkDrop").Enabled));
+			}
+		}
+
+		[Fact]
+		public void WinampStreamLosesItsStreamNameOnlyWhenWinampIniSaysSo()
+		{
+			App.Clean();
+			App.Play("winamp", "", "Chill Radio (stream (8000)) - Blue Hour", "playing", 0, "http://stream.example:8000");
+			WinampControl winamp = new WinampControl();
+			Assert.Equal("Chill Radio (stream (8000)) - Blue Hour", winamp.GetTitle());
+
+			Directory.CreateDirectory(Path.Combine(App.Home, "Winamp"));
+			File.WriteAllText(Path.Combine(App.Home, "Winamp", "winamp.ini"), "[Winamp]\nx=1\n[Nullsoft MPEG Decoder]\nsctitle_format=1\n");
+			Assert.Equal("Chill Radio  - Blue Hour", winamp.GetTitle());
+
+			App.Play("winamp", "", "Chill Radio (stream (8000)) - Blue Hour", "playing", 0, @"C:\Music\radio.mp3");
+			Assert.Equal("Chill Radio (stream (8000)) - Blue Hour", winamp.GetTitle());
+		}
+
+		[Fact]
+		public void WinampStatusTimeAndLengthAreMapped()
+		{
+			App.Clean();
+			WinampControl winamp = new WinampControl();
+			Assert.False(winamp.IsPlayerRunning());
+			App.Play("winamp", "A", "B", "paused", 42.5);
+			Assert.Equal(PlayerControl.PAUSED, winamp.GetPlayStatus());
+			Assert.Equal(42.5, winamp.GetPlayTime());
+			Assert.Equal(200, winamp.GetSongLength());
+			winamp.Play();
+			Assert.Equal(PlayerControl.PLAYING, winamp.GetPlayStatus());
+			winamp.Stop();
+			Assert.Equal(PlayerControl.STOPPED, winamp.GetPlayStatus());
+			Assert.Equal(0, winamp.GetPlayTime());
+		}
+	}
+}
