@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -30,6 +31,51 @@ namespace HyperLyrics.Tests
 				App.Play("winamp", "Mira Vale", "Glass Garden", "playing", 0);
 				app.Wait(() => app.Text("LyricsTitleText") == "Mira Vale - Glass Garden");
 				app.Wait(() => app.LyricsText == "Under the roof");
+			}
+		}
+
+		[DllImport("libc")]
+		static extern int dup(int fd);
+
+		[DllImport("libc")]
+		static extern int dup2(int fd, int fd2);
+
+		[DllImport("libc")]
+		static extern int open(string path, int flags, int mode);
+
+		[DllImport("libc")]
+		static extern int close(int fd);
+
+		[Fact]
+		public void MilkDropStartsThroughWinampReceivesEachNewLineAndStops()
+		{
+			App.Clean();
+			File.WriteAllText(App.Lyrics("Paper Lanterns - Harbour Lights.lrc"), Lrc, Encoding.Unicode);
+			App.Play("winamp", "Paper Lanterns", "Harbour Lights", "playing", 3);
+			string output = Path.Combine(App.Home, "stdout.txt");
+			int stdout = dup(1);
+			int file = open(output, 0x41 | 0x200, 420); // O_WRONLY | O_CREAT | O_TRUNC, 0644
+			dup2(file, 1);
+			try
+			{
+				using (App app = new App())
+				{
+					app.Wait(() => app.LyricsText.Contains("Lanterns swing"));
+					Assert.True(app.UI(() => app.Get<Button>("btnMilkDrop").Enabled));
+					app.Click("btnMilkDrop");
+					Assert.NotEqual(IntPtr.Zero, MilkDropController.GetMilkDropHwnd());
+					app.Wait(() => File.ReadAllText(output).Contains("MilkDrop: Boats come home"));
+					App.Play("winamp", "Paper Lanterns", "Harbour Lights", "playing", 16);
+					app.Wait(() => File.ReadAllText(output).Contains("MilkDrop: Lanterns swing"));
+					app.Click("btnMilkDrop");
+					Assert.Equal(IntPtr.Zero, MilkDropController.GetMilkDropHwnd());
+				}
+			}
+			finally
+			{
+				dup2(stdout, 1);
+				close(file);
+				close(stdout);
 			}
 		}
 

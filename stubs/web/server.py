@@ -86,8 +86,7 @@ def download_page():
             version = f.read().strip()
     except OSError:
         return '<html><body>The download is being updated.</body></html>'
-    return ('<html><body><a href="files/HyperLyrics%s_Installer.zip">HyperLyrics%s_Installer.zip</a>'
-            '</body></html>' % (version, version))
+    return '<html><body><a href="files/HyperLyrics%s_Installer.zip">Download</a></body></html>' % version
 
 
 class Handler(BaseHTTPRequestHandler):
