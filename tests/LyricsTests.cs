@@ -34,6 +34,20 @@ namespace HyperLyrics.Tests
 		}
 
 		[Fact]
+		public void StoredTxtIsTimedByAStoredKasAndKeptAsLrc()
+		{
+			App.Clean();
+			File.WriteAllText(App.Lyrics("Nobody - Kas Song.txt"), "Boats come home\nLanterns swing", Encoding.Unicode);
+			File.WriteAllText(App.Lyrics("Nobody - Kas Song.kas"), "@|BoARLa;200;fan", Encoding.Unicode);
+			using (App app = new App())
+			{
+				app.TypeTitle("Nobody - Kas Song");
+				app.Wait(() => app.LyricsText.StartsWith("[0:12.0] Boats come home"));
+				Assert.Contains("[0:16.4] Lanterns swing", File.ReadAllText(App.Lyrics("Nobody - Kas Song.lrc")));
+			}
+		}
+
+		[Fact]
 		public void RecModeStampsLinesWithTheSongsTimeAndSavesOnLeaving()
 		{
 			App.Clean();
