@@ -17,8 +17,6 @@ namespace HyperLyrics
 		TextBox textFontName = new TextBox();
 		NumericUpDown numericFontSize = new NumericUpDown();
 		ComboBox comboFontStyle = new ComboBox();
-		Button buttonOK = new Button();
-		Button buttonCancel = new Button();
 
 		public ConfigForm()
 		{
@@ -46,24 +44,11 @@ namespace HyperLyrics
 			AddRow(table, "Lyrics font:", textFontName);
 			AddRow(table, "Font size:", numericFontSize);
 			AddRow(table, "Font style:", comboFontStyle);
-
-			buttonOK.Name = "buttonOK";
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.Click += new EventHandler(buttonOK_Click);
-			buttonCancel.Text = "Cancel";
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			FlowLayoutPanel buttons = new FlowLayoutPanel();
-			buttons.Dock = DockStyle.Bottom;
-			buttons.Height = 32;
-			buttons.FlowDirection = FlowDirection.RightToLeft;
-			buttons.Controls.Add(buttonCancel);
-			buttons.Controls.Add(buttonOK);
-
 			Controls.Add(table);
-			Controls.Add(buttons);
+
+			Button buttonOK = DialogLayout.AddOkCancel(this);
+			buttonOK.Click += new EventHandler(buttonOK_Click);
 			AcceptButton = buttonOK;
-			CancelButton = buttonCancel;
 			Text = "Options";
 			ClientSize = new Size(420, 230);
 			FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -73,12 +58,8 @@ namespace HyperLyrics
 
 		static void AddRow(TableLayoutPanel table, string label, Control control)
 		{
-			Label caption = new Label();
-			caption.Text = label;
-			caption.AutoSize = true;
 			control.Width = 260;
-			table.Controls.Add(caption);
-			table.Controls.Add(control);
+			DialogLayout.AddRow(table, label, control);
 		}
 
 		void ConfigForm_Load(object sender, EventArgs e)

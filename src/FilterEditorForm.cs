@@ -26,7 +26,6 @@ namespace HyperLyrics
 			textSource.Multiline = true;
 			textSource.ReadOnly = true;
 			textSource.ScrollBars = ScrollBars.Both;
-			textSource.Dock = DockStyle.Fill;
 			textStart.Name = "textStart";
 			textStop.Name = "textStop";
 			textStart.TextChanged += new EventHandler(filterText_Changed);
@@ -35,7 +34,6 @@ namespace HyperLyrics
 			textPreview.Multiline = true;
 			textPreview.ReadOnly = true;
 			textPreview.ScrollBars = ScrollBars.Both;
-			textPreview.Dock = DockStyle.Fill;
 
 			TableLayoutPanel table = new TableLayoutPanel();
 			table.Dock = DockStyle.Fill;
@@ -51,24 +49,9 @@ namespace HyperLyrics
 			AddRow(table, "Stop string:", textStop);
 			AddRow(table, "Preview:", textPreview);
 
-			Button buttonOK = new Button();
-			buttonOK.Name = "buttonOK";
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			Button buttonCancel = new Button();
-			buttonCancel.Text = "Cancel";
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			FlowLayoutPanel buttons = new FlowLayoutPanel();
-			buttons.Dock = DockStyle.Bottom;
-			buttons.Height = 32;
-			buttons.FlowDirection = FlowDirection.RightToLeft;
-			buttons.Controls.Add(buttonCancel);
-			buttons.Controls.Add(buttonOK);
-
 			Controls.Add(table);
 			Controls.Add(labelDomain);
-			Controls.Add(buttons);
-			CancelButton = buttonCancel;
+			DialogLayout.AddOkCancel(this);
 			Text = "Filter Editor";
 			ClientSize = new Size(600, 500);
 			StartPosition = FormStartPosition.CenterParent;
@@ -76,12 +59,8 @@ namespace HyperLyrics
 
 		static void AddRow(TableLayoutPanel table, string label, TextBox textBox)
 		{
-			Label caption = new Label();
-			caption.Text = label;
-			caption.AutoSize = true;
 			textBox.Dock = DockStyle.Fill;
-			table.Controls.Add(caption);
-			table.Controls.Add(textBox);
+			DialogLayout.AddRow(table, label, textBox);
 		}
 
 		public SimpleFilterEntry Filter
