@@ -4,6 +4,7 @@
 // file, state, position, length; the position advances with the clock while playing).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
@@ -26,57 +27,59 @@ namespace WMPLib
 	}
 
 	/// <summary>
-	/// The song of the now-playing file, read again on every call.
+	/// The song of the now-playing file, read again on every call; null unless it says player=wmp.
 	/// </summary>
 	class NowPlaying : IWMPMedia
 	{
-		public static Dictionary<string, string> Read()
+		Dictionary<string, string> values = new Dictionary<string, string>();
+		DateTime written;
+
+		public static NowPlaying Read()
 		{
-			Dictionary<string, string> values = new Dictionary<string, string>();
 			string path = Environment.GetEnvironmentVariable("NOW_PLAYING");
 			if (String.IsNullOrEmpty(path) || !File.Exists(path))
-				return values;
+				return null;
+			NowPlaying song = new NowPlaying();
+			song.written = File.GetLastWriteTimeUtc(path);
 			foreach (string line in File.ReadAllLines(path))
 			{
 				int eq = line.IndexOf('=');
 				if (eq > 0)
-					values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+					song.values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
 			}
-			if (Get(values, "player") == "wmp")
-				values["mtime"] = File.GetLastWriteTimeUtc(path).ToString("o");
-			return values;
+			return song.getItemInfo("player") == "wmp" ? song : null;
 		}
 
-		public static string Get(Dictionary<string, string> values, string key)
+		double Number(string name)
 		{
-			string value;
-			return values.TryGetValue(key, out value) ? value : "";
+			double number;
+			double.TryParse(getItemInfo(name), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+			return number;
 		}
 
-		public static bool IsWmp(Dictionary<string, string> values)
+		/// <summary>
+		/// The position of the file, advanced by the time since it was written while playing.
+		/// </summary>
+		public double Position
 		{
-			return values.ContainsKey("mtime");
-		}
-
-		public static double Position(Dictionary<string, string> values)
-		{
-			double position, length;
-			double.TryParse(Get(values, "position"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out position);
-			if (Get(values, "state") == "playing")
-				position += (DateTime.UtcNow - DateTime.Parse(values["mtime"], null, System.Globalization.DateTimeStyles.RoundtripKind)).TotalSeconds;
-			if (double.TryParse(Get(values, "length"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out length) && length > 0)
-				position = Math.Min(position, length);
-			return position;
+			get
+			{
+				double position = Number("position");
+				if (getItemInfo("state") == "playing")
+					position += (DateTime.UtcNow - written).TotalSeconds;
+				return Number("length") > 0 ? Math.Min(position, Number("length")) : position;
+			}
 		}
 
 		public string sourceURL
 		{
-			get { return Get(Read(), "file"); }
+			get { return getItemInfo("file"); }
 		}
 
 		public string getItemInfo(string name)
 		{
-			return Get(Read(), name);
+			string value;
+			return values.TryGetValue(name, out value) ? value : "";
 		}
 	}
 
@@ -94,14 +97,14 @@ namespace WMPLib
 		{
 			get
 			{
-				Dictionary<string, string> values = NowPlaying.Read();
-				return NowPlaying.IsWmp(values) ? NowPlaying.Position(values) : 0;
+				NowPlaying song = NowPlaying.Read();
+				return song != null ? song.Position : 0;
 			}
 		}
 
 		public IWMPMedia currentItem
 		{
-			get { return new NowPlaying(); }
+			get { return NowPlaying.Read(); }
 		}
 	}
 
@@ -120,17 +123,17 @@ namespace WMPLib
 
 		public IWMPMedia currentMedia
 		{
-			get { return NowPlaying.IsWmp(NowPlaying.Read()) ? new NowPlaying() : null; }
+			get { return NowPlaying.Read(); }
 		}
 
 		public WMPPlayState playState
 		{
 			get
 			{
-				Dictionary<string, string> values = NowPlaying.Read();
-				if (!NowPlaying.IsWmp(values))
+				NowPlaying song = NowPlaying.Read();
+				if (song == null)
 					return WMPPlayState.wmppsUndefined;
-				switch (NowPlaying.Get(values, "state"))
+				switch (song.getItemInfo("state"))
 				{
 					case "playing": return WMPPlayState.wmppsPlaying;
 					case "paused": return WMPPlayState.wmppsPaused;
