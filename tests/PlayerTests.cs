@@ -115,7 +115,7 @@ namespace HyperLyrics.Tests
 			{
 				app.Wait(() => app.Text("LyricsTitleText") == "Paper Lanterns - Harbour Lights");
 				Assert.Equal("YouTube (IE) found", app.Status);
-				app.Wait(() => app.TimeText.StartsWith("00:01"));
+				app.Wait(() => app.TimeText.CompareTo("00:01") >= 0);
 				Assert.False(app.UI(() => app.Get<Button>("btnMilkDrop").Enabled));
 			}
 		}
