@@ -89,12 +89,22 @@ namespace HyperLyrics.Tests
 
 		public T UI<T>(Func<T> code)
 		{
-			return (T)Form.Invoke(code);
+			return (T)Run(Form, code);
 		}
 
 		public void UI(Action code)
 		{
-			Form.Invoke(code);
+			Run(Form, code);
+		}
+
+		/// <summary>
+		/// Runs code on the thread of the control, failing rather than hanging after 15 seconds.
+		/// </summary>
+		static object Run(Control control, Delegate code)
+		{
+			IAsyncResult result = control.BeginInvoke(code);
+			Assert.True(result.AsyncWaitHandle.WaitOne(15000), "the program's thread did not answer");
+			return control.EndInvoke(result);
 		}
 
 		public T Get<T>(string name) where T : Control
@@ -185,7 +195,7 @@ namespace HyperLyrics.Tests
 				dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(
 					f => !(f is Form1) && !(f is DebugText) && f.IsHandleCreated && f.Visible);
 			}
-			return (string)dialog.Invoke((Func<string>)delegate
+			return (string)Run(dialog, (Func<string>)delegate
 			{
 				FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
 				string text = message != null ? (string)message.GetValue(dialog) : dialog.Text;
