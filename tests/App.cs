@@ -102,6 +102,8 @@ namespace HyperLyrics.Tests
 		/// </summary>
 		static object Run(Control control, Delegate code)
 		{
+			if (!control.InvokeRequired)
+				return code.DynamicInvoke();
 			IAsyncResult result = control.BeginInvoke(code);
 			Assert.True(result.AsyncWaitHandle.WaitOne(15000), "the program's thread did not answer");
 			return control.EndInvoke(result);
