@@ -184,7 +184,7 @@ namespace HyperLyrics.Tests
 
 		/// <summary>
 		/// Waits for a dialog other than the main window, hands it to answer on its own thread,
-		/// and returns its text (a message box's message).
+		/// waits for it to close and returns its text (a message box's message).
 		/// </summary>
 		public static string Dialog(Action<Form> answer = null)
 		{
@@ -197,7 +197,7 @@ namespace HyperLyrics.Tests
 				dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(
 					f => !(f is Form1) && !(f is DebugText) && f.IsHandleCreated && f.Visible);
 			}
-			return (string)Run(dialog, (Func<string>)delegate
+			string shown = (string)Run(dialog, (Func<string>)delegate
 			{
 				FieldInfo message = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
 				string text = message != null ? (string)message.GetValue(dialog) : dialog.Text;
@@ -207,6 +207,12 @@ namespace HyperLyrics.Tests
 					dialog.Close();
 				return text;
 			});
+			while (dialog.Visible && !dialog.IsDisposed)
+			{
+				Assert.True(watch.Elapsed.TotalSeconds < 15, "the dialog stayed open");
+				Thread.Sleep(50);
+			}
+			return shown;
 		}
 
 		/// <summary>

@@ -80,7 +80,7 @@ namespace HyperLyrics.Tests
 				app.Later(() => app.Get<Button>("openFilterEditor").PerformClick());
 				Assert.Equal("Filter Editor can only be used if the lyrics was just downloaded from the web.", App.Dialog());
 
-				app.UI(() => { app.Form.curConfig.useWebCommunity = true; app.Field("debugOutputToolStripMenuItem"); });
+				app.UI(() => app.Form.curConfig.useWebCommunity = true);
 				app.Menu("debugOutputToolStripMenuItem");
 				app.TypeTitle(HarbourLights);
 				app.Wait(() => app.LyricsText.Contains("Songtext.example"));
