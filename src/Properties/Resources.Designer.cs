@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Globalization;
 using System.Resources;
 
 namespace HyperLyrics.Properties
@@ -21,26 +20,24 @@ namespace HyperLyrics.Properties
 			}
 		}
 
-		internal static CultureInfo Culture;
-
 		internal static Bitmap FilterPlus
 		{
-			get { return (Bitmap)ResourceManager.GetObject("FilterPlus", Culture); }
+			get { return (Bitmap)ResourceManager.GetObject("FilterPlus"); }
 		}
 
 		internal static Bitmap FilterMinus
 		{
-			get { return (Bitmap)ResourceManager.GetObject("FilterMinus", Culture); }
+			get { return (Bitmap)ResourceManager.GetObject("FilterMinus"); }
 		}
 
 		internal static Bitmap KasPlus
 		{
-			get { return (Bitmap)ResourceManager.GetObject("KasPlus", Culture); }
+			get { return (Bitmap)ResourceManager.GetObject("KasPlus"); }
 		}
 
 		internal static Bitmap KasMinus
 		{
-			get { return (Bitmap)ResourceManager.GetObject("KasMinus", Culture); }
+			get { return (Bitmap)ResourceManager.GetObject("KasMinus"); }
 		}
 	}
 }
