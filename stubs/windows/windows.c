@@ -108,7 +108,21 @@ static void write_now_playing(const now_playing *np, const char *state)
 static char *winamp_memory(void)
 {
 	if (!memory) {
+#ifdef MAP_32BIT
 		memory = mmap(NULL, MEMORY_SIZE, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
+#else
+		/* No MAP_32BIT (Arm): one address hint below 2^31 after another until one is free. */
+		uintptr_t hint;
+		memory = MAP_FAILED;
+		for (hint = 0x10000000; memory == MAP_FAILED && hint < 0x80000000u; hint += 0x100000) {
+			memory = mmap((void *)hint, MEMORY_SIZE, PROT_READ | PROT_WRITE,
+				MAP_PRIVATE | MAP_ANONYMOUS | MAP_FIXED_NOREPLACE, -1, 0);
+			if (memory != MAP_FAILED && memory != (char *)hint) { /* a kernel that takes it as a hint only */
+				munmap(memory, MEMORY_SIZE);
+				memory = MAP_FAILED;
+			}
+		}
+#endif
 		if (memory == MAP_FAILED)
 			memory = NULL;
 	}
