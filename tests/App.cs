@@ -181,7 +181,8 @@ namespace HyperLyrics.Tests
 		}
 
 		/// <summary>
-		/// Waits for a dialog other than the main window, hands it to answer on its own thread,
+		/// Waits for a dialog other than the main window to be loaded (Mono makes it visible, and
+		/// runs queued calls, before its Load event), hands it to answer on its own thread,
 		/// waits for it to close and returns its text (a message box's message).
 		/// </summary>
 		public static string Dialog(Action<Form> answer = null)
@@ -193,7 +194,8 @@ namespace HyperLyrics.Tests
 				Assert.True(watch.Elapsed.TotalSeconds < 15, "no dialog appeared");
 				Thread.Sleep(50);
 				dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(
-					f => !(f is Form1) && !(f is DebugText) && f.IsHandleCreated && f.Visible);
+					f => !(f is Form1) && !(f is DebugText) && f.IsHandleCreated && f.Visible &&
+						(bool)typeof(Form).GetProperty("IsLoaded", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
 			}
 			string shown = (string)Run(dialog, (Func<string>)delegate
 			{
@@ -223,7 +225,7 @@ namespace HyperLyrics.Tests
 
 		public void Dispose()
 		{
-			if (Form != null && uiThread.IsAlive)
+			if (Form != null && !Form.IsDisposed && uiThread.IsAlive)
 				Form.BeginInvoke((Action)Form.Close);
 			uiThread.Join(10000);
 		}
