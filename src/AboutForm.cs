@@ -12,13 +12,8 @@ namespace HyperLyrics
 			labelAbout.Text = "HyperLyrics" + System.Environment.NewLine + "Version " + Application.ProductVersion;
 			labelAbout.Dock = DockStyle.Fill;
 			labelAbout.TextAlign = ContentAlignment.MiddleCenter;
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.Dock = DockStyle.Bottom;
 			Controls.Add(labelAbout);
-			Controls.Add(buttonOK);
-			AcceptButton = buttonOK;
+			DialogLayout.AddOk(this);
 			Text = "About HyperLyrics";
 			ClientSize = new Size(260, 120);
 			FormBorderStyle = FormBorderStyle.FixedDialog;

@@ -42,7 +42,6 @@ namespace HyperLyrics
 
 		public void SaveToXML(string folder)
 		{
-			Directory.CreateDirectory(folder);
 			using (FileStream fs = File.Create(folder + fileName))
 			{
 				new XmlSerializer(typeof(CurrentConfiguration)).Serialize(fs, this);

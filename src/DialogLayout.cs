@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace HyperLyrics
 {
 	/// <summary>
-	/// The layout that the settings dialogs share: labelled rows and OK and Cancel at the bottom.
+	/// The layout that the settings dialogs share: labelled rows and OK, or OK and Cancel, at the bottom.
 	/// </summary>
 	static class DialogLayout
 	{
@@ -14,6 +14,19 @@ namespace HyperLyrics
 			caption.AutoSize = true;
 			table.Controls.Add(caption);
 			table.Controls.Add(control);
+		}
+
+		/// <summary>
+		/// Adds one OK button below what the form holds already.
+		/// </summary>
+		public static void AddOk(Form form)
+		{
+			Button buttonOK = new Button();
+			buttonOK.Text = "OK";
+			buttonOK.DialogResult = DialogResult.OK;
+			buttonOK.Dock = DockStyle.Bottom;
+			form.Controls.Add(buttonOK);
+			form.AcceptButton = buttonOK;
 		}
 
 		/// <summary>

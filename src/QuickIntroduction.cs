@@ -16,13 +16,8 @@ namespace HyperLyrics
 				"Edits in the text are saved a second later." });
 			labelIntro.Dock = DockStyle.Fill;
 			labelIntro.Padding = new Padding(8);
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.Dock = DockStyle.Bottom;
 			Controls.Add(labelIntro);
-			Controls.Add(buttonOK);
-			AcceptButton = buttonOK;
+			DialogLayout.AddOk(this);
 			Text = "Quick Introduction";
 			ClientSize = new Size(420, 260);
 			StartPosition = FormStartPosition.CenterParent;
