@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Security.Cryptography;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace HyperLyrics
 {
@@ -71,7 +72,7 @@ namespace HyperLyrics
 			// seconds.
 			stampParts = timestamp.Substring(1, timestamp.Length - 2).Split(new string[] { ":" }, StringSplitOptions.None);
 			minutes = Convert.ToInt32(stampParts[0]);
-			seconds = (double)minutes * 60 + Convert.ToDouble(stampParts[1]);
+			seconds = (double)minutes * 60 + Convert.ToDouble(stampParts[1], CultureInfo.InvariantCulture);
 			totalSeconds = seconds;
 
 			return totalSeconds;
@@ -341,9 +342,10 @@ namespace HyperLyrics
 			//find where the first line of kas matches some text in lyricsLines
 			//at this stage, the correspondence is not exact, so we search for the first text line that starts with the same two characters of the current kas line
 			int currentTextLine = -1;
+			int currentKasLine;
 			// Tries successive KAS entries until one matches any text line, so leading KAS entries
 			// with no matching text are skipped.
-			for (int currentKasLine = 0; currentTextLine==-1 && currentKasLine<nodes.Length; currentKasLine++)
+			for (currentKasLine = 0; currentTextLine==-1 && currentKasLine<nodes.Length; currentKasLine++)
 				for (textLine = 0; textLine < lyricsLines.Length; textLine++)
 				{
 					string firstTwoLyricsChars = GetFirstTwoKASChars(lyricsLines[textLine]);
@@ -358,8 +360,8 @@ namespace HyperLyrics
 			if (currentTextLine == -1)
 				return; //didn't find any matches
 
-			//for every line in nodes find its associated textline
-			for (textLine = 1; textLine < nodes.Length; textLine++)
+			//for every line in nodes after the matched one find its associated textline
+			for (textLine = currentKasLine; textLine < nodes.Length; textLine++)
 			{
 				int iFind = 0;
 				bool found = false;
@@ -566,7 +568,7 @@ namespace HyperLyrics
 			{
 				minutes = (int)(data.time / 60);
 				seconds = data.time - (minutes * 60);
-				totalString.Append("[" + minutes + ":" + seconds.ToString("00.0") + "]");
+				totalString.Append("[" + minutes + ":" + seconds.ToString("00.0", CultureInfo.InvariantCulture) + "]");
 
 				// One space is put between stamp and text unless the text starts with one;
 				// ParseFromText strips it again on load. An empty text throws here.
@@ -588,7 +590,7 @@ namespace HyperLyrics
 			double seconds;
 			minutes = (int)(Timestamp / 60);
 			seconds = Timestamp - (minutes * 60);
-			return minutes.ToString("0") + ":" + seconds.ToString("00.0");
+			return minutes.ToString("0") + ":" + seconds.ToString("00.0", CultureInfo.InvariantCulture);
 		}
 
 

@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Xunit;
 
 namespace HyperLyrics.Tests
@@ -47,6 +49,25 @@ namespace HyperLyrics.Tests
 			lyrics.ParseFromText("only plain words", false);
 			Assert.False(lyrics.HasTimeStamps());
 			Assert.Equal("only plain words", lyrics.ToString());
+		}
+
+		[Fact]
+		public void LrcTimesKeepTheirDecimalPointWhereTheCultureWritesAComma()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Lyrics3v2 lyrics = new Lyrics3v2();
+				lyrics.ParseFromText("[0:05.5] first\n[1:10.5] last", false);
+				Assert.Equal(new[] { 5.5, 70.5 }, lyrics.Data.Select(l => l.time));
+				Assert.Equal("[0:05.5] first\n[1:10.5] last", lyrics.ToString());
+				Assert.Equal("1:10.5", Lyrics3v2.TimeToString(70.5));
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
