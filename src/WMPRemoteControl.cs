@@ -109,14 +109,14 @@ namespace HyperLyrics
 		
         public override bool Stop()
         {
-			if (wmpRemoteInstance.Player != null)
+			if (wmpRemoteInstance != null && wmpRemoteInstance.Player != null)
 	            wmpRemoteInstance.Player.controls.stop();
 			return true;
         }
 
         public override bool Play()
         {
-			if (wmpRemoteInstance.Player != null)
+			if (wmpRemoteInstance != null && wmpRemoteInstance.Player != null)
 				wmpRemoteInstance.Player.controls.play();
 			return true;
         }
@@ -194,6 +194,7 @@ namespace HyperLyrics
 		
 		public String GetMediaFileName()
 		{
+			if (wmpRemoteInstance == null) return "";
 		 	String name = wmpRemoteInstance.Player.controls.currentItem.sourceURL;
 			return name;
 		}

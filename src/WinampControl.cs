@@ -89,11 +89,11 @@ namespace HyperLyrics
 
 		/// <summary>
 		/// Reads a zero-terminated ANSI string at ptrToString inside the player process, four bytes
-		/// at a time, up to MAX_STRING_LEN characters; returns empty on any read failure.
+		/// at a time, up to MAX_STRING_LEN bytes; returns empty on any read failure.
 		/// </summary>
 		string ReadIPCMemory(IntPtr winampHwnd, IntPtr ptrToString)
 		{
-			string IPCText = "";
+			List<byte> IPCBytes = new List<byte>();
 			IntPtr bytesRead;
 			const uint bytesToRead = 4;
 			byte[] readMemoryBytes = new byte[bytesToRead];
@@ -111,8 +111,6 @@ namespace HyperLyrics
 
 			//reading data from the focus window process
 			Int32 foundTerminationChar=0;
-			Encoding enc;
-			string s;
 			do
 			{
 				// The address is built as a 32-bit integer, so this only reaches addresses that
@@ -121,6 +119,7 @@ namespace HyperLyrics
 						bytesToRead, out bytesRead) == 0)
 				{
 					string errorMsg = (new Win32Exception(Marshal.GetLastWin32Error())).Message;
+					Kernel32.CloseHandle(hwndFocusProcess);
 					return "";
 				}
 				else
@@ -133,9 +132,7 @@ namespace HyperLyrics
 							foundTerminationChar = -1; //don't read on the next round, we found the termining char
 							break;
 						}
-						enc = Encoding.Default;
-						s = enc.GetString(readMemoryBytes, foundTerminationChar, 1);
-						IPCText += s;
+						IPCBytes.Add(readMemoryBytes[foundTerminationChar]);
 
 						memLocation++;
 						foundTerminationChar++;
@@ -148,7 +145,8 @@ namespace HyperLyrics
 			if (iRetVal == 0)
 				throw new System.Exception("CloseHandle failed");
 
-			return IPCText;
+			// Decoded as a whole, so characters of more than one byte stay together.
+			return Encoding.Default.GetString(IPCBytes.ToArray());
 		}
 
 		/// <summary>
@@ -231,6 +229,8 @@ namespace HyperLyrics
 		{
 			// Player status 3 means paused here, mapped to this program's own status values.
 			IntPtr winampHwnd = User32.FindWindow(winampWindowName, null);
+			if (winampHwnd == IntPtr.Zero)
+				return (int)playStatus.UNKNOWN;
 			int status = User32.SendMessage(winampHwnd, WM_USER, 0, IPC_ISPLAYING);
 			switch (status)
 			{
@@ -283,8 +283,8 @@ namespace HyperLyrics
 
 		/// <summary>
 		/// Copies the plugin file name into the player's memory and asks the player to run it; the
-		/// buffer stays allocated until FreeWinampPluginNameBuffer. Returns false even after
-		/// sending the request.
+		/// buffer stays allocated until FreeWinampPluginNameBuffer. Returns true once the request
+		/// is sent.
 		/// </summary>
 		private bool StartPlugin(string pluginFile)
 		{
@@ -310,7 +310,10 @@ namespace HyperLyrics
 
 			//make sure the memory is where we think it is.
 			if (pluginNameInWinampSpace == IntPtr.Zero)
+			{
+				Kernel32.CloseHandle(hwndFocusProcess);
 				return false;
+			}
 
 			int bytesCopied;
 
@@ -318,6 +321,7 @@ namespace HyperLyrics
 				(uint)pluginFileSendBuffer.Length, out bytesCopied))
 			{
 				string errorMsg = (new Win32Exception(Marshal.GetLastWin32Error())).Message;
+				Kernel32.CloseHandle(hwndFocusProcess);
 				return false;
 			}
 
@@ -329,7 +333,7 @@ namespace HyperLyrics
 			if (lngResult == 0)
 				throw new System.Exception("Milkdrop CloseHandle failed");
 
-			return false;
+			return true;
 		}
 
 		/// <summary>

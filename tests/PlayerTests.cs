@@ -98,6 +98,8 @@ namespace HyperLyrics.Tests
 					player = app.Field("myPlayControl");
 				}
 				Assert.Null(player.GetType().GetField("wmpRemoteInstance", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
+				Assert.True(((PlayerControl)player).Play());
+				Assert.True(((PlayerControl)player).Stop());
 			}
 			finally
 			{
@@ -142,7 +144,9 @@ namespace HyperLyrics.Tests
 			App.Clean();
 			WinampControl winamp = new WinampControl();
 			Assert.False(winamp.IsPlayerRunning());
-			App.Play("winamp", "A", "B", "paused", 42.5);
+			App.Play("winamp", "Mira Valé", "Glass Garden", "paused", 42.5);
+			// The stand-in hands on the file's UTF-8 bytes, which the program reads in its ANSI code page.
+			Assert.Equal(Encoding.Default.GetString(Encoding.UTF8.GetBytes("Mira Valé - Glass Garden")), winamp.GetTitle());
 			Assert.Equal(PlayerControl.PAUSED, winamp.GetPlayStatus());
 			Assert.Equal(42.5, winamp.GetPlayTime());
 			Assert.Equal(200, winamp.GetSongLength());
