@@ -286,6 +286,8 @@ namespace HyperLyrics
 				catch (System.Exception ex)
 				{
 					DebugOutputLine("Error while loading page: " + ex.Message);
+					this.Cursor = Cursors.Default;
+					m_EnteredLoadPage.Set();
 				}
 			}
 		}
@@ -468,7 +470,7 @@ namespace HyperLyrics
 					}
 					else
 					{
-						tagEnd = filteredLyrics.IndexOf(">", tmpIndex + 1);
+						tagEnd = filteredLyrics.IndexOf(">", startTagBegin + 1);
 						if (tagEnd < 0)
 						{
 							tagEnd = filteredLyrics.Length;
@@ -1136,7 +1138,7 @@ namespace HyperLyrics
 						int fn_artist = strResp.IndexOf(artistStr, next_artist_text, StringComparison.InvariantCultureIgnoreCase);
 						if (fn_artist == -1) break;
 						int fn_songend = strResp.IndexOf(songStr, fn_artist, StringComparison.InvariantCultureIgnoreCase);
-						if (fn_artist == -1) break;
+						if (fn_songend == -1) break;
 	
 						int fn_titelStart = strResp.IndexOf(findNextSongTitle, next_artist_text, StringComparison.InvariantCultureIgnoreCase);
 						if (fn_titelStart == -1) break;
@@ -1149,6 +1151,7 @@ namespace HyperLyrics
 						// Find Link
 	
 						first = strResp.IndexOf(startstr, fn_titelEnd, StringComparison.InvariantCultureIgnoreCase);
+						if (first == -1) break;
 	
 						lastSegmentIndex = strResp.IndexOf("\"", first);
 						searchNotFound = lastSegmentIndex - first - startstr.Length;
@@ -1159,7 +1162,7 @@ namespace HyperLyrics
 						string tmp_kasData = elkasToKas(strResp.Substring(first + startstr.Length, searchNotFound));
 						if (tmp_kasData.Length > 0)
 						{
-							path = pathLyricsStorage + tmpArtist + " - " + tmpSongTitle + ".kas";
+							path = pathLyricsStorage + (tmpArtist + " - " + tmpSongTitle).Replace('/', ' ').Replace('\\', ' ') + ".kas";
 							if (File.Exists(path) == false)
 							{
 								System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);

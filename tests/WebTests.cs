@@ -52,10 +52,12 @@ namespace HyperLyrics.Tests
 		{
 			App.Clean();
 			WriteFilter("www.lyricsden.example", "<div id=\"lyrics\">", "</div>");
+			EvilLyricsWeb.UploadEKAS("Paper Lanterns", "Slow Train North/Reprise", "@|Sl", 200, null);
 			using (App app = new App())
 			{
 				app.TypeTitle(HarbourLights);
 				app.Wait(() => File.Exists(App.Lyrics(HarbourLights + ".lrc")));
+				Assert.True(File.Exists(App.Lyrics("Paper Lanterns - Slow Train North Reprise.kas")));
 				Assert.Equal("http://www.lyricsden.example/paper-lanterns/harbour-lights.html", ((ArrayList)app.Field("urlList"))[0]);
 				Assert.StartsWith("The boats come home", File.ReadAllText(App.Lyrics(HarbourLights + ".txt")));
 				Assert.True(File.Exists(App.Lyrics("Paper Lanterns - Slow Train North.kas")));
