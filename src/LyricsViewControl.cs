@@ -110,6 +110,8 @@ namespace HyperLyrics
 			e.Graphics.FillRectangle (brush1, rect1);
 			e.Graphics.FillRectangle (highlightBrush, rect2);
 			e.Graphics.FillRectangle (brush3, rect3);
+			brush1.Dispose();
+			brush3.Dispose();
 			e.Graphics.FillRectangle (backgroundBrush, rect4);
 
 			if (lyrics != null)
