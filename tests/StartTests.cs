@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,8 +10,10 @@ namespace HyperLyrics.Tests
 		public void StartShowsMainWindowAndSaysNoPlayer()
 		{
 			App.Clean();
+			Directory.Delete(App.DataFolder, true);
 			using (App app = new App())
 			{
+				Assert.True(Directory.Exists(App.LyricsFolder));
 				Assert.Equal("HyperLyrics", app.UI(() => app.Form.Text));
 				Assert.Equal(4, app.UI(() => app.Form.MainMenuStrip.Items.Count));
 				Assert.True(app.UI(() => app.Get<LyricsViewControl>("lyricsViewControl1").Visible));
