@@ -40,7 +40,7 @@ namespace HyperLyrics
 		ArrayList lyricsSimpleFilterList = new ArrayList();
 		
 		string lastTitlePlayed = "";
-		int lastPlayerStatus = -1;
+		int lastPlayerStatus = PlayerControl.NO_STATUS;
 		
 		CurrentLyricsContainer curLyrics = new CurrentLyricsContainer();
 		public CurrentConfiguration curConfig = new CurrentConfiguration();
@@ -801,13 +801,13 @@ namespace HyperLyrics
 
 			// Detect playback start
 			int tmpPlayerStatus = myPlayControl.GetPlayStatus();
-			if ((lastPlayerStatus == 0) && (tmpPlayerStatus == 1))
+			if ((lastPlayerStatus == PlayerControl.STOPPED) && (tmpPlayerStatus == PlayerControl.PLAYING))
 			{
 				InitializePlayback();
 			}
 			lastPlayerStatus = tmpPlayerStatus;
 
-			if (myPlayControl.supportsPlayStatus && (myPlayControl.GetPlayStatus() != 1))
+			if (myPlayControl.supportsPlayStatus && (myPlayControl.GetPlayStatus() != PlayerControl.PLAYING))
 				return;
 
 			// Update Time
