@@ -147,9 +147,7 @@ namespace HyperLyrics
 			textChangedEventHandler = new System.EventHandler(lyricsTextBox_TextChanged);
 			lyricsTextBox.TextChanged += textChangedEventHandler;
 			
-			IEYouTube wb = new IEYouTube();
-			string txt2 = wb.GetTitle();
-			Console.WriteLine(txt2);
+			Console.WriteLine(new IEYouTube().GetTitle());
 		}
 		
 		public void EnableMediaPlayerSpecifics(Type type)
@@ -361,7 +359,6 @@ namespace HyperLyrics
 			curLyrics.searchEngineStartIndex += 10;
 			
 			int searchResult = 0;
-			int textPointer = 0;
 			int urlPointer = 0;
 			int lastGoodSearchIndex = 0;
 
@@ -727,8 +724,7 @@ namespace HyperLyrics
 			if ((title.Length == 1) && (title[0] == delim))
 				return "";
 			
-			int firstIndexDelim = -1;
-			firstIndexDelim = title.IndexOf(" - ");
+			int firstIndexDelim = title.IndexOf(" - ");
 			if (firstIndexDelim == 0) title = title.Trim(' ', delim);
 
 			if (firstIndexDelim < 0)
@@ -843,8 +839,7 @@ namespace HyperLyrics
 
 		void SplitArtistAndTitle(String s, out String artist, out String title)
 		{
-			int delimIndex = -1;
-			delimIndex = curLyrics.artistTitle.IndexOf(" - ");
+			int delimIndex = curLyrics.artistTitle.IndexOf(" - ");
 			if (delimIndex > 0)
 			{
 				artist = s.Substring(0, delimIndex);
@@ -1037,8 +1032,8 @@ namespace HyperLyrics
 
 		private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			AboutForm Nf = new AboutForm();
-			Nf.ShowDialog();
+			AboutForm aboutForm = new AboutForm();
+			aboutForm.ShowDialog();
 		}
 
 
@@ -1189,8 +1184,7 @@ namespace HyperLyrics
 			{
 				return ("");
 			}
-			string ret = strArr[0] + ";" + strArr[2] + ";" + strArr[3];
-			return (ret);
+			return (strArr[0] + ";" + strArr[2] + ";" + strArr[3]);
 		}
 
 		#endregion
@@ -1505,8 +1499,8 @@ namespace HyperLyrics
 
 		private void kASViewerToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			KasViewer TestForm = new KasViewer();
-			TestForm.ShowDialog();
+			KasViewer kasViewer = new KasViewer();
+			kasViewer.ShowDialog();
 		}
 
 		private void rateFilterGood_Click(object sender, System.EventArgs e)
