@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
-using System.ComponentModel;
 using System.Text;
 
 namespace HyperLyrics
@@ -62,7 +60,7 @@ namespace HyperLyrics
 			if (winampHwnd == IntPtr.Zero)
 				return false;
 
-			int lngResult = User32.SendMessage(winampHwnd, WM_COMMAND, WA_STOP, 0);
+			User32.SendMessage(winampHwnd, WM_COMMAND, WA_STOP, 0);
 			return true;
 		}
 
@@ -73,7 +71,7 @@ namespace HyperLyrics
 			if (winampHwnd == IntPtr.Zero)
 				return false;
 
-			int lngResult = User32.SendMessage(winampHwnd, WM_COMMAND, WA_PLAY, 0);
+			User32.SendMessage(winampHwnd, WM_COMMAND, WA_PLAY, 0);
 			return true;
 		}
 
@@ -83,7 +81,7 @@ namespace HyperLyrics
 			if (winampHwnd == IntPtr.Zero)
 				return false;
 
-			int lngResult = User32.SendMessage(winampHwnd, WM_COMMAND, WA_PAUSE, 0);
+			User32.SendMessage(winampHwnd, WM_COMMAND, WA_PAUSE, 0);
 			return true;
 		}
 
@@ -102,9 +100,9 @@ namespace HyperLyrics
 
 			User32.GetWindowThreadProcessId(winampHwnd, out winampPID);
 
-			IntPtr hwndFocusProcess = Kernel32.OpenProcess((uint)(Kernel32.ProcessAccessFlags.PROCESS_VM_READ), 1, winampPID);
+			IntPtr winampProcess = Kernel32.OpenProcess((uint)(Kernel32.ProcessAccessFlags.PROCESS_VM_READ), 1, winampPID);
 
-			if (hwndFocusProcess == IntPtr.Zero)
+			if (winampProcess == IntPtr.Zero)
 				return "";
 
 			Int32 memLocation = 0;
@@ -115,11 +113,10 @@ namespace HyperLyrics
 			{
 				// The address is built as a 32-bit integer, so this only reaches addresses that
 				// fit in 32 bits.
-				if (Kernel32.ReadProcessMemory(hwndFocusProcess, (IntPtr)((Int32)ptrToString + memLocation), readMemoryBytes,
+				if (Kernel32.ReadProcessMemory(winampProcess, (IntPtr)((Int32)ptrToString + memLocation), readMemoryBytes,
 						bytesToRead, out bytesRead) == 0)
 				{
-					string errorMsg = (new Win32Exception(Marshal.GetLastWin32Error())).Message;
-					Kernel32.CloseHandle(hwndFocusProcess);
+					Kernel32.CloseHandle(winampProcess);
 					return "";
 				}
 				else
@@ -141,7 +138,7 @@ namespace HyperLyrics
 			} while (memLocation < MAX_STRING_LEN && foundTerminationChar != -1);
 
 
-			int iRetVal = Kernel32.CloseHandle(hwndFocusProcess);
+			int iRetVal = Kernel32.CloseHandle(winampProcess);
 			if (iRetVal == 0)
 				throw new System.Exception("CloseHandle failed");
 
@@ -257,8 +254,8 @@ namespace HyperLyrics
 		{
 			IntPtr winampHwnd = User32.FindWindow(winampWindowName, null);
 			// The player reports position in milliseconds.
-			int totalTimeMS = User32.SendMessage(winampHwnd, WM_USER, 0, IPC_GETOUTPUTTIME);
-			return totalTimeMS / 1000.0;
+			int playTimeMS = User32.SendMessage(winampHwnd, WM_USER, 0, IPC_GETOUTPUTTIME);
+			return playTimeMS / 1000.0;
 		}
 
 		public double GetSongLength()
@@ -293,42 +290,40 @@ namespace HyperLyrics
 			uint winampPID;
 			User32.GetWindowThreadProcessId(pluginNameHwnd, out winampPID);
 
-			IntPtr hwndFocusProcess = Kernel32.OpenProcess((uint)(
+			IntPtr winampProcess = Kernel32.OpenProcess((uint)(
 				Kernel32.ProcessAccessFlags.PROCESS_VM_OPERATION | 
 				Kernel32.ProcessAccessFlags.PROCESS_VM_READ | 
 				Kernel32.ProcessAccessFlags.PROCESS_VM_WRITE), 1, winampPID);
 
-			if (hwndFocusProcess == IntPtr.Zero)
+			if (winampProcess == IntPtr.Zero)
 				return false;
 			//allocate memory in the remote process for the string
-			byte[] pluginFileSendBuffer = new byte[Encoding.Default.GetByteCount(pluginFile)];
-			pluginFileSendBuffer = Encoding.Default.GetBytes(pluginFile);
+			byte[] pluginFileSendBuffer = Encoding.Default.GetBytes(pluginFile);
 
 			this.pluginNameInWinampSpace =
-				Kernel32.VirtualAllocEx(hwndFocusProcess, IntPtr.Zero, (uint)pluginFileSendBuffer.Length, 
+				Kernel32.VirtualAllocEx(winampProcess, IntPtr.Zero, (uint)pluginFileSendBuffer.Length, 
 					Kernel32.AllocationType.Commit, Kernel32.MemoryProtection.PAGE_READWRITE);
 
 			//make sure the memory is where we think it is.
 			if (pluginNameInWinampSpace == IntPtr.Zero)
 			{
-				Kernel32.CloseHandle(hwndFocusProcess);
+				Kernel32.CloseHandle(winampProcess);
 				return false;
 			}
 
 			int bytesCopied;
 
-			if (!Kernel32.WriteProcessMemory(hwndFocusProcess, pluginNameInWinampSpace, pluginFileSendBuffer, 
+			if (!Kernel32.WriteProcessMemory(winampProcess, pluginNameInWinampSpace, pluginFileSendBuffer, 
 				(uint)pluginFileSendBuffer.Length, out bytesCopied))
 			{
-				string errorMsg = (new Win32Exception(Marshal.GetLastWin32Error())).Message;
-				Kernel32.CloseHandle(hwndFocusProcess);
+				Kernel32.CloseHandle(winampProcess);
 				return false;
 			}
 
 			int lngResult = User32.SendMessage(pluginNameHwnd, WM_USER, (int)pluginNameInWinampSpace, IPC_EXECPLUG);
 
 			//cleanup
-			lngResult = Kernel32.CloseHandle(hwndFocusProcess);
+			lngResult = Kernel32.CloseHandle(winampProcess);
 
 			if (lngResult == 0)
 				throw new System.Exception("Milkdrop CloseHandle failed");
@@ -348,21 +343,21 @@ namespace HyperLyrics
 			uint winampPID;
 			User32.GetWindowThreadProcessId(pluginNameHwnd , out winampPID);
 
-			IntPtr hwndFocusProcess = Kernel32.OpenProcess((uint)(
+			IntPtr winampProcess = Kernel32.OpenProcess((uint)(
 				Kernel32.ProcessAccessFlags.PROCESS_VM_OPERATION |
 				Kernel32.ProcessAccessFlags.PROCESS_VM_READ |
 				Kernel32.ProcessAccessFlags.PROCESS_VM_WRITE), 1, winampPID);
 
-			if (hwndFocusProcess == IntPtr.Zero)
+			if (winampProcess == IntPtr.Zero)
 				return false;
 
-			if (!Kernel32.VirtualFreeEx(hwndFocusProcess, pluginNameInWinampSpace, UIntPtr.Zero, Kernel32.AllocationType.Release))
+			if (!Kernel32.VirtualFreeEx(winampProcess, pluginNameInWinampSpace, UIntPtr.Zero, Kernel32.AllocationType.Release))
 			{
-				Kernel32.CloseHandle(hwndFocusProcess);
+				Kernel32.CloseHandle(winampProcess);
 				return false;
 			}
 
-			int iRetVal = Kernel32.CloseHandle(hwndFocusProcess);
+			int iRetVal = Kernel32.CloseHandle(winampProcess);
 			if (iRetVal == 0)
 				throw new System.Exception("Milkdrop CloseHandle failed");
 
