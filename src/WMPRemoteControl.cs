@@ -12,7 +12,7 @@ namespace HyperLyrics
      */
     partial class WMPRemoteControl : PlayerControl
     {
-        private static String WmpWindowName = "WMPLAYER";
+        private static String WmpProcessName = "WMPLAYER";
 
         public Process WMPProcess;
         private RemotedWindowsMediaPlayer wmpRemoteInstance;
@@ -42,7 +42,7 @@ namespace HyperLyrics
             // Reading the handle creates it, which sites the control without showing the form.
             IntPtr hiddenFormHandle = myHiddenForm.Handle;
 
-            Process[] processlist = Process.GetProcessesByName(WmpWindowName);
+            Process[] processlist = Process.GetProcessesByName(WmpProcessName);
             if (processlist.Length > 0)
                 WMPProcess = processlist[0];
 
@@ -133,12 +133,12 @@ namespace HyperLyrics
 
                 WMPLib.IWMPMedia nowPlaying = wmpRemoteInstance.Player.currentMedia;
                 if (nowPlaying == null) return "";
-                String TitleArtist = nowPlaying.getItemInfo("artist");
+                String artist = nowPlaying.getItemInfo("artist");
                 res = nowPlaying.getItemInfo("title");
                 // With artist "A" and title "B" the result is "A - B"; an empty artist yields just
                 // the title.
-                if (TitleArtist.Length > 0)
-                    res = TitleArtist + " - " + res;
+                if (artist.Length > 0)
+                    res = artist + " - " + res;
 			} 
 			catch (Exception) 
 			{
@@ -155,8 +155,8 @@ namespace HyperLyrics
         public static bool IsPlayerRunningStatic()
         {
             // Matches by process name, so any running instance counts, not only the attached one.
-            Process[] processlist1 = Process.GetProcessesByName(WmpWindowName);
-            if (processlist1.Length > 0)
+            Process[] processlist = Process.GetProcessesByName(WmpProcessName);
+            if (processlist.Length > 0)
             {
                 return true;
             }
@@ -195,8 +195,7 @@ namespace HyperLyrics
 		public String GetMediaFileName()
 		{
 			if (wmpRemoteInstance == null) return "";
-		 	String name = wmpRemoteInstance.Player.controls.currentItem.sourceURL;
-			return name;
+			return wmpRemoteInstance.Player.controls.currentItem.sourceURL;
 		}
 		
 		public override bool supportsPlayStatus
