@@ -64,7 +64,6 @@ namespace HyperLyrics
 			string[] stampParts;
 			Int32 minutes;
 			double seconds;
-			double totalSeconds;
 
 			timestamp = timestampMatch.Value;
 
@@ -73,9 +72,7 @@ namespace HyperLyrics
 			stampParts = timestamp.Substring(1, timestamp.Length - 2).Split(new string[] { ":" }, StringSplitOptions.None);
 			minutes = Convert.ToInt32(stampParts[0]);
 			seconds = (double)minutes * 60 + Convert.ToDouble(stampParts[1], CultureInfo.InvariantCulture);
-			totalSeconds = seconds;
-
-			return totalSeconds;
+			return seconds;
 		}
 
 
@@ -472,8 +469,8 @@ namespace HyperLyrics
 				//read 4 chars at a time
 				kasTimeString = kasFields[0].Substring(kasPos, 2);
 				kasChars = kasFields[0].Substring(kasPos + 2, 2);
-				int KASByte1 = (int)kasTimeString[0];
-				int KASByte2 = (int)kasTimeString[1];
+				int KASByte1 = kasTimeString[0];
+				int KASByte2 = kasTimeString[1];
 				thisTime = ((double)((KASByte1 - 64) * 64 + (KASByte2 - 64))) / 5;
 
 				// The time field wraps around, so a time lower than the one before counts as one
@@ -507,17 +504,16 @@ namespace HyperLyrics
 				while ( tempTime > 20800 )
 					tempTime -= 20800;
 
-				byte[] timeUTF = new byte [2];
-				char[] timeCharUTF = new char[2];
+				byte[] timeBytes = new byte [2];
 
 				// High digit is the whole count of 64 fifths; e.g. 13.2 s = 66 fifths gives 64+1 =
 				// 'A', then 64+2 = 'B'.
-				timeUTF[0] = (byte)(64 + (int)(tempTime / 64));
-				timeUTF[1] = (byte)(64 + (int)(tempTime - (timeUTF[0] - 64) * 64));
+				timeBytes[0] = (byte)(64 + (int)(tempTime / 64));
+				timeBytes[1] = (byte)(64 + (int)(tempTime - (timeBytes[0] - 64) * 64));
 
-				timeCharUTF = UnicodeEncoding.ASCII.GetChars(timeUTF);
+				char[] timeChars = Encoding.ASCII.GetChars(timeBytes);
 
-				sb.Append(new string(timeCharUTF) + GetFirstTwoKASChars(myData[i].text));
+				sb.Append(new string(timeChars) + GetFirstTwoKASChars(myData[i].text));
 			}
 		}
 

@@ -119,7 +119,7 @@ namespace HyperLyrics
 				currentIndex = FindCurrentIndex();
 				
 			// Keeps the highlighted index so the upward pass can start just above it.
-			int t = currentIndex;
+			int highlightedIndex = currentIndex;
 			
 			float y = rect2.Y;
 			while (y < ClientSize.Height && currentIndex < lyrics.Data.Count)
@@ -142,7 +142,7 @@ namespace HyperLyrics
 			}
 			
 			y = rect2.Y;
-			currentIndex = t - 1;
+			currentIndex = highlightedIndex - 1;
 			while(y > 0 && currentIndex >= 0)
 			{
 				float height = e.Graphics.MeasureString(lyrics.Data[currentIndex].text, lyricsFont).Height;
