@@ -320,10 +320,10 @@ namespace HyperLyrics
 				return false;
 			}
 
-			int lngResult = User32.SendMessage(pluginNameHwnd, WM_USER, (int)pluginNameInWinampSpace, IPC_EXECPLUG);
+			User32.SendMessage(pluginNameHwnd, WM_USER, (int)pluginNameInWinampSpace, IPC_EXECPLUG);
 
 			//cleanup
-			lngResult = Kernel32.CloseHandle(winampProcess);
+			int lngResult = Kernel32.CloseHandle(winampProcess);
 
 			if (lngResult == 0)
 				throw new System.Exception("Milkdrop CloseHandle failed");
